@@ -18,7 +18,7 @@ namespace Program
             {
                 if (Args[numArgs].Contains(" "))
                 {
-                    pdfPath = pdfPath + " \"" + Args[numArgs] + " \"";
+                    pdfPath = pdfPath + "\"" + Args[numArgs] + "\"";
                 }
                 else
                 {
