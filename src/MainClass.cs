@@ -45,10 +45,10 @@ namespace Program
                 app + "\\pdftotext.exe", pdfPath + " -layout -"
             );
 
-            // IndexOf gives -1 when a label is missing, so start becomes the label length minus
-            // one (9 for " PATIENT: "). Then end is -1 or lies before start, Substring throws, and
-            // the catch leaves the field empty.
-            int startName = output.IndexOf(" PATIENT: ") + " PATIENT: ".Length;
+            // IndexOf gives -1 when a label is missing, and start stays -1. Then, or when end is -1
+            // or lies before start, Substring throws and the catch leaves the field empty.
+            int startName = output.IndexOf(" PATIENT: ");
+            startName = startName < 0 ? -1 : startName + " PATIENT: ".Length;
             int endName = output.IndexOf(" DOCTOR: ");
             string name = string.Empty;
             try
@@ -63,7 +63,8 @@ namespace Program
             {
                 // The lab number is whatever lies between " LAB #: " and " CLIENT #: ", so CLIENT
                 // must follow LAB in the text.
-                int startLab = output.IndexOf(" LAB #: ") + " LAB #: ".Length;
+                int startLab = output.IndexOf(" LAB #: ");
+                startLab = startLab < 0 ? -1 : startLab + " LAB #: ".Length;
                 int endLab = output.IndexOf(" CLIENT #: ");
                 string lab = string.Empty;
                 try
@@ -72,7 +73,8 @@ namespace Program
                 }
                 catch { }
 
-                int startSex = output.IndexOf(" SEX: ") + " SEX: ".Length;
+                int startSex = output.IndexOf(" SEX: ");
+                startSex = startSex < 0 ? -1 : startSex + " SEX: ".Length;
                 // The value is taken as a fixed 10-character window after the label. If fewer than
                 // 10 characters remain in the text, Substring throws and sex stays empty.
                 int endSex = startSex + 10;
@@ -83,7 +85,8 @@ namespace Program
                 }
                 catch { }
 
-                int startAge = output.IndexOf(" AGE: ") + " AGE: ".Length;
+                int startAge = output.IndexOf(" AGE: ");
+                startAge = startAge < 0 ? -1 : startAge + " AGE: ".Length;
                 int endAge = startAge + 10;
                 string age = string.Empty;
                 try
@@ -92,7 +95,8 @@ namespace Program
                 }
                 catch { }
 
-                int startDob = output.IndexOf(" DOB: ") + " DOB: ".Length;
+                int startDob = output.IndexOf(" DOB: ");
+                startDob = startDob < 0 ? -1 : startDob + " DOB: ".Length;
                 // Dates use a 16-character window; trailing text inside it is kept apart from
                 // surrounding spaces removed by Trim.
                 int endDob = startDob + 16;
@@ -105,7 +109,8 @@ namespace Program
 
                 // Date labels have no leading space, unlike the patient labels, so they match
                 // wherever the text appears.
-                int startCollected = output.IndexOf("Date Collected: ") + "Date Collected: ".Length;
+                int startCollected = output.IndexOf("Date Collected: ");
+                startCollected = startCollected < 0 ? -1 : startCollected + "Date Collected: ".Length;
                 int endCollected = startCollected + 16;
                 string dateCollected = string.Empty;
                 try
@@ -114,7 +119,8 @@ namespace Program
                 }
                 catch { }
 
-                int startReceived = output.IndexOf("Date Received: ") + "Date Received: ".Length;
+                int startReceived = output.IndexOf("Date Received: ");
+                startReceived = startReceived < 0 ? -1 : startReceived + "Date Received: ".Length;
                 int endReceived = startReceived + 16;
                 string dateReceived = string.Empty;
                 try
@@ -123,7 +129,8 @@ namespace Program
                 }
                 catch { }
 
-                int startCompleted = output.IndexOf("Date Completed: ") + "Date Completed: ".Length;
+                int startCompleted = output.IndexOf("Date Completed: ");
+                startCompleted = startCompleted < 0 ? -1 : startCompleted + "Date Completed: ".Length;
                 int endCompleted = startCompleted + 16;
                 string dateCompleted = string.Empty;
                 try
@@ -210,10 +217,11 @@ namespace Program
                 var output = process.StandardOutput.ReadToEnd();
                 return output;
             }
-            catch
+            catch (Exception e)
             {
-                // Any failure to start or read the process yields an empty string, which Main
-                // reports as no patient found.
+                // Any failure to start or read the process is shown, and yields an empty string,
+                // which Main reports as no patient found.
+                System.Console.Error.Write(string.Format("{0}\n", e.Message));
                 return string.Empty;
             }
         }

@@ -31,10 +31,12 @@ namespace Program
                 Run(pdfPath));
         }
 
-        [Fact]
-        public void SaysNoPatientWasFoundWithoutAPatientLabel()
+        [Theory]
+        [InlineData("no-patient.pdf", "Patient information could not be found in the supplied PDF.\n")]
+        [InlineData("name-only.pdf", "\nName: DOE, JANE\n")]
+        public void LeavesOutWhatIsMissingFromAReport(string fileName, string expected)
         {
-            Assert.Equal("Patient information could not be found in the supplied PDF.\n", Run(Path.GetFullPath("no-patient.pdf")));
+            Assert.Equal(expected, Run(Path.GetFullPath(fileName)));
         }
 
         [Fact]
