@@ -192,8 +192,7 @@ namespace Program
                 var process = new Process();
                 process.StartInfo = processStartInfo;
                 process.Start();
-                var output = process.StandardOutput.ReadToEnd();
-                return output;
+                return process.StandardOutput.ReadToEnd();
             }
             catch
             {
@@ -214,8 +213,7 @@ namespace Program
                 process.Start();
                 // ReadToEnd blocks until the child closes its output, so this returns only after
                 // the conversion finishes.
-                var output = process.StandardOutput.ReadToEnd();
-                return output;
+                return process.StandardOutput.ReadToEnd();
             }
             catch (Exception e)
             {
